@@ -9,7 +9,7 @@ namespace ExControls
         /// The main entry point for the application.
         /// </summary>
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
             // Every setting is filled before LoadControl, which uses Dlls for the new domain's
             // base path and file permissions.
@@ -45,7 +45,11 @@ namespace ExControls
 
             // Unloaded straight after loading, so only load and unload are exercised. The form
             // below just keeps a message loop running.
-            host.LoadControl(@"C:\Users\Usuario\Temp\Oryon\Dlls\ExOcorrencias.dll", "ExOcorrencias");
+            // args[0], when given, is the guest DLL and args[1] the Dlls folder.
+            string assemblyFile = @"C:\Users\Usuario\Temp\Oryon\Dlls\ExOcorrencias.dll";
+            if (args.Length > 0) assemblyFile = args[0];
+            if (args.Length > 1) host.Dlls = args[1];
+            host.LoadControl(assemblyFile, "ExOcorrencias");
             host.UnloadControl();
 
             {
