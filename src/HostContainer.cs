@@ -291,7 +291,7 @@ namespace ExControls
         }
 
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.UnmanagedCode)]
-        public void WndProc(ref Message m)
+        protected override void WndProc(ref Message m)
         {
             // A focus notification from the window raises Enter directly, so the host sees the
             // control become active.

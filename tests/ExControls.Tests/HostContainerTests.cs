@@ -94,5 +94,20 @@ namespace ExControls.Tests
 			other.Dispose();
 			host.Dispose();
 		}
+
+		[Fact]
+		public void HostWithNoParent_Focused_RaisesEnter()
+		{
+			HostContainer host = new HostContainer();
+			int enter = 0;
+			host.Enter += (s, e) => enter++;
+			host.Show();
+			host.CreateControl();
+
+			host.Focus();
+			Application.DoEvents();
+			Assert.True(enter > 0);
+			host.Dispose();
+		}
 	}
 }
