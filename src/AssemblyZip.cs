@@ -81,7 +81,7 @@ namespace ExControls
 								byte[] rawname = new byte[end - start];
 								Array.Copy(buffer, 10, rawname, 0, end - start);
 								string name = UTF8Encoding.Default.GetString(rawname);
-								if (!Assembles.Exists(f => f.Nome == resourceName))
+								if (!Assembles.Exists(f => f.Nome == name))
 								{
 									Assembles.Add(new AssemblyZipInfo(name, ref buffer));
 								}

@@ -61,13 +61,13 @@ namespace ExControls
 		/// </summary>
 		public void Limpar()
 		{
-			InvokeMethod("Excluir", null);
+			InvokeMethod("Limpar", null);
 		}
 
 		public string Executar(string parametros)
 		{			
 			object result = InvokeMethod("Executar", new object[] { parametros });
-			// A void method and a failed call both end up as an empty string.
+			// A void method and a missing method both end up as an empty string.
 			if (result == null) result = string.Empty;
 			return result.ToString();
 		}
@@ -84,9 +84,13 @@ namespace ExControls
 			try
 			{
 				// The method is resolved by name and argument values at run time, so the control
-				// only needs a matching method. Any exception, including a missing method, is
-				// swallowed and yields null.
+				// only needs a matching method. An exception thrown by the method reaches the caller;
+				// any other failure, such as a missing method, is swallowed and yields null.
 				result = GuestControl.GetType().InvokeMember(name, BindingFlags.InvokeMethod, null, GuestControl, values);
+			}
+			catch (TargetInvocationException ex)
+			{
+				throw ex.InnerException;
 			}
 			catch (Exception)
 			{

@@ -24,8 +24,9 @@ namespace ExControls
     {
         public HostContainer()
         {
-            // Each instance adds another subscription to the process-wide resolve event. The
-            // handler is static, so a repeated subscription only repeats the same lookup.
+            // The handler is static and process-wide, so an earlier instance's subscription is
+            // removed first and a missing DLL is looked up and reported only once.
+            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(CurrentDomain_AssemblyResolve);
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
             this.OnCreateControl();
         }
@@ -120,7 +121,8 @@ namespace ExControls
             System.Type guestType = null;
 
             // Empty arguments only warn and loading continues. An empty file name then fails
-            // inside the try block below and is reported as a DLL that was not loaded.
+            // inside the try block below and is reported as a DLL that was not loaded; an empty
+            // class name matches no class.
             if (string.IsNullOrEmpty(assemblyFile)) MessageBox.Show("AssemblyFile não encontrado!");
             if (string.IsNullOrEmpty(className)) MessageBox.Show("Classe não informada!");
 
@@ -165,7 +167,7 @@ namespace ExControls
                 var assemblyTypes = currentAssembly.GetTypes();
                 // Matches the simple type name without its namespace, ignoring case. If two
                 // namespaces hold the same name, the first type returned wins.
-                guestType = assemblyTypes.Where(item => item.Name.ToLower() == className.ToLower()).FirstOrDefault();
+                guestType = assemblyTypes.Where(item => string.Equals(item.Name, className, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
 
                 if (guestType != null)
                 {

@@ -74,7 +74,7 @@ namespace Garlavel.Ocorrencias
 		/// <summary>
 		/// Limpa o texto em edição.
 		/// </summary>
-		public void Excluir()
+		public void Limpar()
 		{
 			fTexto.Clear();
 		}

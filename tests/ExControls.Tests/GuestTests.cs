@@ -101,6 +101,7 @@ namespace ExControls.Tests
 			Assert.Equal("Queda", host.Executar("7"));
 			host.Excluir("7");
 			Assert.Equal("", host.Executar("7"));
+			Assert.Throws<ArgumentNullException>(() => host.Gravar(null));
 
 			int resized = 0;
 			host.ResizeEvent += () => resized++;
