@@ -19,7 +19,7 @@ namespace ExControls
 		/// <summary>
 		/// Lista das dll(s) em embedded resource.
 		/// </summary>
-		private static List<AssemblyZipInfo> Assembles = new List<AssemblyZipInfo>();
+		private static List<AssemblyZipInfo> Assemblies = new List<AssemblyZipInfo>();
 
 		/// <summary>
 		/// Descomprime um byte array.
@@ -55,7 +55,7 @@ namespace ExControls
 		/// <summary>
 		/// Carrega as dlls em embedded resource.
 		/// </summary>
-		private static void LoadResorses()
+		private static void LoadResources()
 		{
 			//carrega o inefo das dlls a partir dos recursos do programa
 			var asm = Assembly.GetExecutingAssembly();
@@ -81,9 +81,9 @@ namespace ExControls
 								byte[] rawname = new byte[end - start];
 								Array.Copy(buffer, 10, rawname, 0, end - start);
 								string name = UTF8Encoding.Default.GetString(rawname);
-								if (!Assembles.Exists(f => f.Nome == name))
+								if (!Assemblies.Exists(f => f.Nome == name))
 								{
-									Assembles.Add(new AssemblyZipInfo(name, ref buffer));
+									Assemblies.Add(new AssemblyZipInfo(name, ref buffer));
 								}
 							}
 						}
@@ -101,13 +101,13 @@ namespace ExControls
 		{
 			// Resources are scanned only while the list is empty, so the scan repeats on every
 			// call if nothing was found.
-			if (Assembles.Count == 0)
+			if (Assemblies.Count == 0)
 			{
-				LoadResorses();
+				LoadResources();
 			}
 			// The match ignores letter case. The result is null when no name matches or the load
 			// failed.
-			return (from item in Assembles
+			return (from item in Assemblies
 					where item.Nome.ToLower() == nome.ToLower()
 					select item.GetAssembly()).FirstOrDefault();
 		}

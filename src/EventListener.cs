@@ -48,7 +48,7 @@ namespace ExControls
 			foreach (EventInfo evento in events)
 			{
 				// The parameter names of the delegate's Invoke, in order, name the EventDef
-				// values, so Paraneters[i] receives argument i.
+				// values, so Parameters[i] receives argument i.
 				var actionArgs = evento.EventHandlerType.GetMethod("Invoke").GetParameters();
 				var expEventDef = new EventDef(evento.Name, Array.ConvertAll(actionArgs, f => f.Name));
 				expEventDef.EventObject += def_ObjectEvent;
@@ -91,7 +91,7 @@ namespace ExControls
 	{
 		#region Declarações
 		private string fName;
-		private List<EventValue> fParaneters;
+		private List<EventValue> fParameters;
 		#endregion
 
 		/// <summary>
@@ -109,7 +109,7 @@ namespace ExControls
 			fName = name;
 			// Values are created in the order of the handler's parameters. The Listen overloads
 			// depend on this order when they set values by index.
-			Paraneters.AddRange(args.Select(item => new EventValue(item)));
+			Parameters.AddRange(args.Select(item => new EventValue(item)));
 		}
 		/// <summary>
 		/// Nome do evento.
@@ -124,12 +124,12 @@ namespace ExControls
 		/// <summary>
 		/// Parameteros do evento.
 		/// </summary>
-		public List<EventValue> Paraneters
+		public List<EventValue> Parameters
 		{
 			get
 			{
-				if (fParaneters == null) fParaneters = new List<EventValue>();
-				return fParaneters;
+				if (fParameters == null) fParameters = new List<EventValue>();
+				return fParameters;
 			}
 		}
 		/// <summary>
@@ -154,7 +154,7 @@ namespace ExControls
 		private void Listen<A1>(A1 arg1)
 		{
 			ClearParameters();
-			Paraneters[0].SetValue(arg1);
+			Parameters[0].SetValue(arg1);
 			if (EventObject != null)
 			{
 				EventObject(this);
@@ -171,8 +171,8 @@ namespace ExControls
 		private void Listen<A1, A2>(A1 arg1, A2 arg2)
 		{
 			ClearParameters();
-			Paraneters[0].SetValue(arg1);
-			Paraneters[1].SetValue(arg2);
+			Parameters[0].SetValue(arg1);
+			Parameters[1].SetValue(arg2);
 			if (EventObject != null)
 			{
 				EventObject(this);
@@ -190,9 +190,9 @@ namespace ExControls
 		private void Listen<A1, A2, A3>(A1 arg1, A2 arg2, A3 arg3)
 		{
 			ClearParameters();
-			Paraneters[0].SetValue(arg1);
-			Paraneters[1].SetValue(arg2);
-			Paraneters[2].SetValue(arg3);
+			Parameters[0].SetValue(arg1);
+			Parameters[1].SetValue(arg2);
+			Parameters[2].SetValue(arg3);
 			if (EventObject != null)
 			{
 				EventObject(this);
@@ -212,10 +212,10 @@ namespace ExControls
 		private void Listen<A1, A2, A3, A4>(A1 arg1, A2 arg2, A3 arg3, A4 arg4)
 		{
 			ClearParameters();
-			Paraneters[0].SetValue(arg1);
-			Paraneters[1].SetValue(arg2);
-			Paraneters[2].SetValue(arg3);
-			Paraneters[3].SetValue(arg4);
+			Parameters[0].SetValue(arg1);
+			Parameters[1].SetValue(arg2);
+			Parameters[2].SetValue(arg3);
+			Parameters[3].SetValue(arg4);
 			if (EventObject != null)
 			{
 				EventObject(this);
@@ -226,9 +226,9 @@ namespace ExControls
 		/// </summary>
 		private void ClearParameters()
 		{
-			foreach (var Event in Paraneters)
+			foreach (var parameter in Parameters)
 			{
-				Event.SetValue(null);
+				parameter.SetValue(null);
 			}
 		}
 	}

@@ -59,8 +59,8 @@ namespace ExControls
         internal void LoadControl(Control control)
         {
             this.GuestControl = control;
-            this.GuestlType = control.GetType();
-            this.GuestAssembly = this.GuestlType.Assembly;
+            this.GuestType = control.GetType();
+            this.GuestAssembly = this.GuestType.Assembly;
             this.GuestProp = new Guest(control);
 
             try
@@ -108,7 +108,7 @@ namespace ExControls
         private System.AppDomain GuestDomain;
         private System.Reflection.Assembly GuestAssembly;
         private System.Windows.Forms.Control GuestControl;
-        private System.Type GuestlType;
+        private System.Type GuestType;
         private Guest GuestProp;
 
         /// <summary>
@@ -245,10 +245,10 @@ namespace ExControls
 
             String eName;
             Object eValue;
-            foreach (EventValue event1 in obj.Paraneters)
+            foreach (EventValue eventValue in obj.Parameters)
             {
-                eName = event1.Name;
-                eValue = event1.Value;
+                eName = eventValue.Name;
+                eValue = eventValue.Value;
                 if (eValue == null) eValue = string.Empty;
                 else eValue = eValue.ToString();
 
@@ -276,7 +276,7 @@ namespace ExControls
                     {
                         var eventStr = new List<string>();
                         eventStr.Add(obj.Name);
-                        eventStr.AddRange(obj.Paraneters.Select(item => item.Value == null ? string.Empty : item.Value.ToString()).ToArray());
+                        eventStr.AddRange(obj.Parameters.Select(item => item.Value == null ? string.Empty : item.Value.ToString()).ToArray());
 
                         // An event "Salvar" with values 10 and null becomes "Salvar|10|". A value
                         // that contains "|" cannot be told apart from a separator.
@@ -677,17 +677,17 @@ namespace ExControls
         /// </summary>
         private MethodInfo GetGuestMethod(String name, Type[] types)
         {
-            MethodInfo finded = null;
+            MethodInfo found = null;
 
-            if (this.GuestlType != null)
+            if (this.GuestType != null)
             {
                 if (name == null) name = string.Empty;
 
-                var lstMethods = this.GuestlType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); ;
-                finded = lstMethods.Where(item => item.Name.ToLower() == name.ToLower() && GetGuestMethodArguments(item.GetParameters(), types)).FirstOrDefault();
+                var lstMethods = this.GuestType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); ;
+                found = lstMethods.Where(item => item.Name.ToLower() == name.ToLower() && GetGuestMethodArguments(item.GetParameters(), types)).FirstOrDefault();
             }
 
-            return finded;
+            return found;
         }
 
         /// <summary>
@@ -695,15 +695,15 @@ namespace ExControls
         /// </summary>
         private PropertyInfo GetGuestProperty(String name, Type type)
         {
-            PropertyInfo finded = null;
+            PropertyInfo found = null;
 
-            if (this.GuestlType != null)
+            if (this.GuestType != null)
             {
                 if (name == null) name = string.Empty;
-                finded = this.GuestlType.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                found = this.GuestType.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             }
 
-            return finded;
+            return found;
         }
 
 
