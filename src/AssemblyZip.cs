@@ -79,8 +79,8 @@ namespace ExControls
 								// name at offset 10 puts the zero at 17, giving 7 bytes.
 								int end = Array.FindIndex<byte>(buffer, start, f => f == 0x00);
 								byte[] rawname = new byte[end - start];
-								Array.Copy(buffer, 10, rawname, 0, end - start);
-								string name = UTF8Encoding.Default.GetString(rawname);
+								Array.Copy(buffer, start, rawname, 0, end - start);
+								string name = Encoding.Default.GetString(rawname);
 								if (!Assemblies.Exists(f => f.Nome == name))
 								{
 									Assemblies.Add(new AssemblyZipInfo(name, ref buffer));

@@ -133,7 +133,6 @@ namespace ExControls
                 // empty path makes FileIOPermission throw, which ends up here as a load failure.
                 PermissionSet pset = new PermissionSet(PermissionState.None);
                 pset.AddPermission(new SecurityPermission(SecurityPermissionFlag.Execution));
-                pset.AddPermission(new SecurityPermission(SecurityPermissionFlag.Execution));
 
                 pset.AddPermission(new FileIOPermission(FileIOPermissionAccess.AllAccess, this.Dlls));
                 pset.AddPermission(new FileIOPermission(FileIOPermissionAccess.AllAccess, Path.GetDirectoryName(assemblyFile)));
@@ -683,7 +682,7 @@ namespace ExControls
             {
                 if (name == null) name = string.Empty;
 
-                var lstMethods = this.GuestType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); ;
+                var lstMethods = this.GuestType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 found = lstMethods.Where(item => item.Name.ToLower() == name.ToLower() && GetGuestMethodArguments(item.GetParameters(), types)).FirstOrDefault();
             }
 
